@@ -172,7 +172,6 @@ namespace GpsReceiver
 			this.AutoScroll = true;
 			this.ClientSize = new System.Drawing.Size(1, 1);
 			this.ControlBox = false;
-			this.Enabled = false;
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 			this.MinimizeBox = false;
 			this.Name = "Form1";

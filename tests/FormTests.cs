@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using GpsReceiver;
 using Xunit;
 
 // The forms share static fields and the working directory.

@@ -100,6 +100,8 @@ namespace GpsReceiver
 				
 				}catch(Exception fe){}
 
+				gps.Close();
+
 				this.Close();
 
 				return;
@@ -114,6 +116,8 @@ namespace GpsReceiver
 			// On timeout the data file stays absent, since it was deleted on load.
 			if(수신횟수 >= 최대수신횟수)
 			{
+				gps.Close();
+
 				this.Close();
 
 				return;

@@ -2,7 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.WindowsMobile.Samples.Location;
 using Xunit;
 
 // The forms share static fields and the working directory.
@@ -59,6 +61,19 @@ namespace GpsReceiver.Tests
 			Assert.False(초과, "the form did not close by itself");
 		}
 
+		// Whether the closed form's GPS still reports locations, that is, was left open.
+		private static bool 장치열림(Form2 form)
+		{
+			Gps gps = (Gps)typeof(Form2).GetField("gps", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+			bool 알림 = false;
+			gps.LocationChanged += delegate { 알림 = true; };
+			for(Stopwatch 시간 = Stopwatch.StartNew(); 시간.ElapsedMilliseconds < 1500; )
+			{
+				Application.DoEvents();
+			}
+			return 알림;
+		}
+
 		[Fact]
 		public void Progress_start_writes_latitude_and_longitude()
 		{
@@ -93,6 +108,17 @@ namespace GpsReceiver.Tests
 			Assert.Equal(4, Form2.수신횟수);
 			Assert.Equal(100, bar.Value);
 			Assert.False(File.Exists(데이타파일));
+			Assert.False(장치열림(form));
+		}
+
+		[Fact]
+		public void Progress_fix_closes_gps()
+		{
+			새폴더("Latitude=37.5\nLongitude=127.25\n");
+			Form2.수신타임 = 100;
+			Form2 form = new Form2();
+			열기(form);
+			Assert.False(장치열림(form));
 		}
 
 		[Fact]

@@ -95,7 +95,7 @@ namespace GpsReceiver
 
 					// Delete and Create come first because FileMode.Truncate requires the file to
 					// exist; the text is written in code page 949.
-					StreamWriter sw = new StreamWriter((Stream)new FileStream(GPS데이타파일명, FileMode.Truncate), System.Text.Encoding.GetEncoding(949));
+					StreamWriter sw = new StreamWriter(new FileStream(GPS데이타파일명, FileMode.Truncate), System.Text.Encoding.GetEncoding(949));
 
 					sw.Write(파일문자);
 

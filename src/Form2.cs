@@ -92,7 +92,7 @@ namespace GpsReceiver
 					// an empty one created first.
 					File.Create(Form1.GPS데이타파일명).Close();//파일을 생성한후 닫는다.
 
-					StreamWriter sw = new StreamWriter((Stream)new FileStream(Form1.GPS데이타파일명, FileMode.Truncate), System.Text.Encoding.GetEncoding(949));
+					StreamWriter sw = new StreamWriter(new FileStream(Form1.GPS데이타파일명, FileMode.Truncate), System.Text.Encoding.GetEncoding(949));
 
 					sw.Write(파일문자);
 
